@@ -7,7 +7,7 @@ public class GameSettings
 	/// <summary>
 	/// The setter also persists the value to PlayerPrefs as 0 or 1.
 	/// </summary>
-	private bool mIceMuted;
+	private bool mIceMuted = PlayerPrefs.GetInt("IceMuted", 0) == 1;
 
 	public static GameSettings Instance
 	{

@@ -1,0 +1,10 @@
+/// <summary>
+/// A car and the configuration the player chose for it.
+/// </summary>
+[Serializable]
+public class CarSelection
+{
+	public PlayerCar car;
+
+	public CarConfiguration configuration;
+}
