@@ -169,7 +169,7 @@ public class GameSceneManager : MonoBehaviour
 		get
 		{
 			GameSceneManager active = GameSceneManager.msActive.Value;
-			return active.Pause.Enabled;
+			return active != null && active.Pause.Enabled;
 		}
 	}
 

@@ -198,7 +198,7 @@ public class GameVars
 							{
 								data = data,
 								hash = text2,
-								bytes = array2
+								bytes = bytes
 							};
 							list.Add(item);
 						}

@@ -45,6 +45,10 @@ public class ReplayPlayer : MonoBehaviour
     {
         mIsPlaying = true;
         mReplayData = data;
+        mCurFrame = 0;
+        foreach (GameObject go in mTrackedObjects.Values)
+            Destroy(go);
+        mTrackedObjects.Clear();
     }
 
     void FixedUpdate()

@@ -116,8 +116,8 @@ public class RewardedVideoController : MonoBehaviour
     {
         string rewardType = (RewardType == RewardConstants.RewardType.Coins ? "coins" : "dynamite");
 
-        // Pre-game is always reported as car; a "menu" location still reports coins or dynamite.
-        if (ofLoc == "pregame")
+        // Pre-game and menu offers are always reported as car.
+        if (ofLoc == "pregame" || ofLoc == "menu")
             rewardType = "car";
 
         AnalyticsProvider.CustomEvent("reward.shown", "location", ofLoc, "type", rewardType);
@@ -127,7 +127,7 @@ public class RewardedVideoController : MonoBehaviour
     {
         string rewardType = (RewardType == RewardConstants.RewardType.Coins ? "coins" : "dynamite");
 
-        if (ofLoc == "pregame")
+        if (ofLoc == "pregame" || ofLoc == "menu")
             rewardType = "car";
 
         AnalyticsProvider.CustomEvent("reward.completed", "location", ofLoc, "type", rewardType);

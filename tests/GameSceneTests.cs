@@ -83,6 +83,8 @@ public class GameSceneTests
 		Assert.True(processed);
 		game.PauseGame();
 		Assert.False(GameSceneManager.Paused);
+		UnityEngine.Object.Destroy(game.gameObject);
+		Assert.False(GameSceneManager.Paused);
 	}
 
 	[Fact]
