@@ -85,7 +85,7 @@ public class GameSceneManager : MonoBehaviour
 		{
 			// Emits the first non-null manager and then completes, so a subscriber that registers
 			// before Awake still receives it exactly once.
-			return GameSceneManager.msActive.Where((GameSceneManager instance) => instance != null).First<GameSceneManager>();
+			return GameSceneManager.msActive.Where(instance => instance != null).First();
 		}
 	}
 
@@ -211,14 +211,14 @@ public class GameSceneManager : MonoBehaviour
 		// finished.
 		TimeLock initialLock = base.gameObject.AddComponent<TimeLock>();
 		initialLock.Lock();
-		Solvaro.SceneManager component = base.GetComponent<Solvaro.SceneManager>();
+		Solvaro.SceneManager sceneManager = base.GetComponent<Solvaro.SceneManager>();
 		if (this.m_TriggerStart)
 		{
 			// With TriggerStart the first frame is held back; WaitAndTriggerStart releases it one
 			// frame after the car has spawned.
-			component.DelayFirstFrame(true);
+			sceneManager.DelayFirstFrame(true);
 		}
-		component.AfterFirstFrame.Subscribe(delegate(Solvaro.SceneManager _)
+		sceneManager.AfterFirstFrame.Subscribe(delegate(Solvaro.SceneManager _)
 		{
 			initialLock.Unlock();
 			if (this.m_PlayingMixer != null)
@@ -267,12 +267,12 @@ public class GameSceneManager : MonoBehaviour
 			}
 			// Without a controller or a TV panel, game-over processing completes at once and no
 			// offer is shown.
-			bool flag = false;
+			bool offerAvailable = false;
 			if (RewardedVideoController.Instance != null)
 			{
-				flag = RewardedVideoController.Instance.CheckPostGameRewardedVideoAvailability();
+				offerAvailable = RewardedVideoController.Instance.CheckPostGameRewardedVideoAvailability();
 			}
-			if (flag && TVPanel.Instance != null)
+			if (offerAvailable && TVPanel.Instance != null)
 			{
 				RewardedVideoController.Instance.PostGameOfferShown();
 				RewardConstants.RewardType rewardType = RewardedVideoController.Instance.RewardType;
@@ -410,11 +410,11 @@ public class GameSceneManager : MonoBehaviour
 		{
 			MainMenu.StartQueued = false;
 			AutobahnPart part = autobahn.GetPart(this.m_StartPosition);
-			float lane = (float)this.m_StartLane;
+			float lane = this.m_StartLane;
 			// The spawn position always uses m_StartLane. InitPlayerCar gets the tutorial lane
 			// when no game time has been recorded yet.
-			int num = (PlayerData.Instance.GameTime.TotalValue <= 0L) ? this.m_TutorialStartLane : this.m_StartLane;
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			int initialLane = (PlayerData.Instance.GameTime.TotalValue <= 0L) ? this.m_TutorialStartLane : this.m_StartLane;
+			Dictionary<string, object> eventParams = new Dictionary<string, object>();
 			Vector3 carPosition = part.GetCarPosition(this.m_StartPosition, lane);
 			Quaternion carRotation = part.GetCarRotation(this.m_StartPosition);
 			PlayerCar playerCar = null;
@@ -422,21 +422,21 @@ public class GameSceneManager : MonoBehaviour
 			{
 				CarSelection selectedCar = this.m_GameData.SelectedCar;
 				playerCar = this.m_GameData.SpawnCar(selectedCar, carPosition, carRotation);
-				dictionary["car"] = playerCar.unlockable.modelName;
-				selectedCar.configuration.AddToEventParams(dictionary);
+				eventParams["car"] = playerCar.unlockable.modelName;
+				selectedCar.configuration.AddToEventParams(eventParams);
 			}
 			else
 			{
-				playerCar = (PlayerCar)UnityEngine.Object.Instantiate(overwritePrefab, carPosition, carRotation);
+				playerCar = UnityEngine.Object.Instantiate(overwritePrefab, carPosition, carRotation);
 			}
 			playerCar.MakeActive();
-			autobahn.InitPlayerCar(playerCar.gameObject, this.m_StartPosition, num);
+			autobahn.InitPlayerCar(playerCar.gameObject, this.m_StartPosition, initialLane);
 			// OnGameStart subscribers run here, before the first-frame delay is released and
 			// before analytics are logged.
 			this.mStateMachine.ChangeState(GameState.Playing);
 			base.StartCoroutine(this.WaitAndTriggerStart());
-			dictionary["num"] = (int)PlayerData.Instance.GamesPlayed.TotalValue;
-			AnalyticsProvider.LogGameStartWithArgs("default", dictionary);
+			eventParams["num"] = (int)PlayerData.Instance.GamesPlayed.TotalValue;
+			AnalyticsProvider.LogGameStartWithArgs("default", eventParams);
 		}).AddTo(this);
 	}
 
