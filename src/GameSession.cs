@@ -232,7 +232,7 @@ public partial class GameSession : MonoBehaviour
 	{
 		if (GameSession.msIsLegacyDevice == -1)
 		{
-			GameSession.msIsLegacyDevice = ((!GameSession._IsLegacyDevice()) ? 0 : 1);
+			GameSession.msIsLegacyDevice = (GameSession._IsLegacyDevice() ? 1 : 0);
 		}
 		return GameSession.msIsLegacyDevice != 0;
 	}
@@ -278,7 +278,7 @@ public partial class GameSession : MonoBehaviour
 			// The stored version is overwritten at once, so only the first call in a process can
 			// see the old one.
 			PlayerPrefs.SetString("Version", bundleVersion);
-			GameSession.msDidVersionChange = ((!(bundleVersion != GameSession.msUpgradedFromVersion)) ? 0 : 1);
+			GameSession.msDidVersionChange = ((bundleVersion != GameSession.msUpgradedFromVersion) ? 1 : 0);
 		}
 		return GameSession.msDidVersionChange != 0;
 	}
@@ -290,59 +290,59 @@ public partial class GameSession : MonoBehaviour
 	private static void LoadPlayerVaultData()
 	{
 		GameSession.msVersionName = BundleVersionBindings.BundleVersion;
-		bool flag = false;
-		string text = PlayerVault.GetString("InstallId", null);
+		bool saveNeeded = false;
+		string installId = PlayerVault.GetString("InstallId", null);
 		// A new id is made when none is stored or the stored one equals dummyMacHash. An id
 		// already in memory is written back over the vault value, so a reload keeps it.
-		if (text == null || text == GameSession.dummyMacHash || GameSession.msInstallId != null)
+		if (installId == null || installId == GameSession.dummyMacHash || GameSession.msInstallId != null)
 		{
 			if (GameSession.msInstallId == null)
 			{
 				// A random GUID hashed into 32 lowercase hex characters.
 				Guid guid = Guid.NewGuid();
-				text = GameSession.GetMD5Hash(guid.ToString());
+				installId = GameSession.GetMD5Hash(guid.ToString());
 			}
 			else
 			{
-				text = GameSession.msInstallId;
+				installId = GameSession.msInstallId;
 			}
-			PlayerVault.SetString("InstallId", text);
-			flag = true;
+			PlayerVault.SetString("InstallId", installId);
+			saveNeeded = true;
 		}
-		GameSession.msInstallId = text;
+		GameSession.msInstallId = installId;
 		GameSession.msPersistentId = GameSession.GetMD5Hash(SystemInfo.deviceUniqueIdentifier);
-		string text2 = PlayerVault.GetString("OffersId", null);
-		if (text2 == null || GameSession.msOffersId != null)
+		string offersId = PlayerVault.GetString("OffersId", null);
+		if (offersId == null || GameSession.msOffersId != null)
 		{
 			if (GameSession.msOffersId == null)
 			{
-				text2 = GameSession.GetMD5Hash(Guid.NewGuid().ToString());
+				offersId = GameSession.GetMD5Hash(Guid.NewGuid().ToString());
 			}
 			else
 			{
-				text2 = GameSession.msOffersId;
+				offersId = GameSession.msOffersId;
 			}
-			PlayerVault.SetString("OffersId", text2);
-			flag = true;
+			PlayerVault.SetString("OffersId", offersId);
+			saveNeeded = true;
 		}
-		GameSession.msOffersId = text2;
+		GameSession.msOffersId = offersId;
 		GameSession.msOldPlayerVaultVersion = PlayerVault.GetString("Version", null);
 		PlayerVault.SetString("Version", GameSession.msVersionName);
 		GameSession.msFirstVersion = PlayerVault.GetString("FirstVersion", null);
 		if (string.IsNullOrEmpty(GameSession.msFirstVersion))
 		{
-			string text3 = GameSession.msVersionName;
+			string firstVersion = GameSession.msVersionName;
 			if (!string.IsNullOrEmpty(GameSession.msUpgradedFromVersion))
 			{
-				text3 = GameSession.msUpgradedFromVersion;
+				firstVersion = GameSession.msUpgradedFromVersion;
 			}
-			GameSession.msFirstVersion = text3;
+			GameSession.msFirstVersion = firstVersion;
 			PlayerVault.SetString("FirstVersion", GameSession.msFirstVersion);
-			flag = true;
+			saveNeeded = true;
 		}
 		// Saves only when an id or FirstVersion was written. Updating Version alone does not
 		// trigger a save.
-		if (flag)
+		if (saveNeeded)
 		{
 			PlayerVault.Save(false);
 		}
@@ -423,18 +423,18 @@ public partial class GameSession : MonoBehaviour
 	/// </summary>
 	public static string GetMD5Hash(byte[] textToHash)
 	{
-		byte[] value = GameSession.md5.ComputeHash(textToHash);
+		byte[] hash = GameSession.md5.ComputeHash(textToHash);
 		StringBuilder stringBuilder = new StringBuilder();
-		for (int i = 0; i < value.Length; i++)
+		for (int i = 0; i < hash.Length; i++)
 		{
-			stringBuilder.Append(value[i].ToString("x2"));
+			stringBuilder.Append(hash[i].ToString("x2"));
 		}
 		return stringBuilder.ToString();
 	}
 
-	public static string GetMD5Hash(string TextToHash)
+	public static string GetMD5Hash(string textToHash)
 	{
-		return GameSession.GetMD5Hash(Encoding.UTF8.GetBytes(TextToHash));
+		return GameSession.GetMD5Hash(Encoding.UTF8.GetBytes(textToHash));
 	}
 
 	private static void HandleLaunchedURL()
@@ -443,27 +443,27 @@ public partial class GameSession : MonoBehaviour
 		if (!string.IsNullOrEmpty(launchedURL))
 		{
 			// With no '?' IndexOf returns -1, so the whole URL is split as the query.
-			int num = launchedURL.IndexOf('?');
-			string[] source = launchedURL.Substring(num + 1).Split(new char[]
+			int queryStart = launchedURL.IndexOf('?');
+			string[] parameters = launchedURL.Substring(queryStart + 1).Split(new char[]
 			{
 				'&'
 			});
-			IEnumerable<string[]> enumerable = from s in source
+			IEnumerable<string[]> keyValuePairs = from s in parameters
 			select s.Split(new char[]
 			{
 				'='
 			});
-			string text = null;
-			bool flag = false;
-			foreach (string[] current in enumerable)
+			string tag = null;
+			bool saveData = false;
+			foreach (string[] keyValue in keyValuePairs)
 			{
-				if (current.Length == 2 && current[0] == "tag")
+				if (keyValue.Length == 2 && keyValue[0] == "tag")
 				{
-					text = current[1];
+					tag = keyValue[1];
 				}
-				else if (current.Length == 2 && current[0] == "saveData" && current[1] != "0")
+				else if (keyValue.Length == 2 && keyValue[0] == "saveData" && keyValue[1] != "0")
 				{
-					flag = true;
+					saveData = true;
 				}
 			}
 		}
