@@ -52,40 +52,38 @@ public class GameVars
 	/// </summary>
 	private static Hashtable LoadFromBuffer(byte[] buffer, ref int dataOffset, out string hashStr, out byte[] binData)
 	{
-		int num = dataOffset;
+		int startOffset = dataOffset;
 		hashStr = null;
 		binData = null;
-		int num2 = CLZF2.Decompress(GameVars.msZipBuffer, buffer, ref dataOffset);
-		if (num2 <= 0)
+		int length = CLZF2.Decompress(GameVars.msZipBuffer, buffer, ref dataOffset);
+		if (length <= 0)
 		{
 			return null;
 		}
-		char[] chars = System.Text.Encoding.UTF8.GetChars(GameVars.msZipBuffer, 0, num2);
+		char[] chars = System.Text.Encoding.UTF8.GetChars(GameVars.msZipBuffer, 0, length);
 		Hashtable hashtable = MicroJSON.jsonDecode(chars) as Hashtable;
 		if (hashtable == null)
 		{
 			return null;
 		}
 		// The hash covers the decompressed bytes, not the stored ones.
-		byte[] array = GameVars.md5.ComputeHash(GameVars.msZipBuffer, 0, num2);
-		string text = string.Empty;
-		byte[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		byte[] hash = GameVars.md5.ComputeHash(GameVars.msZipBuffer, 0, length);
+		string hashText = string.Empty;
+		for (int i = 0; i < hash.Length; i++)
 		{
-			byte b = array2[i];
-			text += string.Format("{0:x2}", b);
+			hashText += string.Format("{0:x2}", hash[i]);
 		}
-		hashStr = text;
-		int num3 = dataOffset - num;
+		hashStr = hashText;
+		int blockLength = dataOffset - startOffset;
 		// When the buffer is exactly one block, the array is reused without a copy.
-		if (num == 0 && buffer.Length == num3)
+		if (startOffset == 0 && buffer.Length == blockLength)
 		{
 			binData = buffer;
 		}
 		else
 		{
-			binData = new byte[num3];
-			Buffer.BlockCopy(buffer, num, binData, 0, num3);
+			binData = new byte[blockLength];
+			Buffer.BlockCopy(buffer, startOffset, binData, 0, blockLength);
 		}
 		return hashtable;
 	}
@@ -101,18 +99,18 @@ public class GameVars
 		}
 		try
 		{
-			byte[] array = File.ReadAllBytes(GameVars.msFilePath);
-			string text;
+			byte[] fileData = File.ReadAllBytes(GameVars.msFilePath);
+			string hash;
 			byte[] bytes;
-			int num = 0;
+			int offset = 0;
 			Hashtable hashtable;
 			// Stops at the first block that fails to decode and ignores any bytes after it.
-			while ((hashtable = GameVars.LoadFromBuffer(array, ref num, out text, out bytes)) != null)
+			while ((hashtable = GameVars.LoadFromBuffer(fileData, ref offset, out hash, out bytes)) != null)
 			{
 				GameVars.VarBlock item = new GameVars.VarBlock
 				{
 					data = hashtable,
-					hash = text,
+					hash = hash,
 					bytes = bytes
 				};
 				GameVars.msData.Add(item);
@@ -156,28 +154,28 @@ public class GameVars
 		}
 		try
 		{
-			List<GameVars.VarBlock> list = new List<GameVars.VarBlock>();
+			List<GameVars.VarBlock> blocks = new List<GameVars.VarBlock>();
 			if (dataStr.Length > 0)
 			{
-				string[] array = dataStr.Split(new char[]
+				string[] entries = dataStr.Split(new char[]
 				{
 					','
 				});
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < entries.Length; i++)
 				{
-					string text = array[i];
-					if (string.IsNullOrEmpty(text) || text[0] == '@')
+					string entry = entries[i];
+					if (string.IsNullOrEmpty(entry) || entry[0] == '@')
 					{
-						int num = i;
-						if (text.Length > 1)
+						int index = i;
+						if (entry.Length > 1)
 						{
 							// A non-numeric index throws, and then the whole update returns false
 							// with msData unchanged.
-							num = Convert.ToInt32(text.Substring(1));
+							index = Convert.ToInt32(entry.Substring(1));
 						}
-						if (num >= 0 && num < GameVars.msData.Count)
+						if (index >= 0 && index < GameVars.msData.Count)
 						{
-							list.Add(GameVars.msData[num]);
+							blocks.Add(GameVars.msData[index]);
 						}
 						else
 						{
@@ -186,34 +184,34 @@ public class GameVars
 					}
 					else
 					{
-						byte[] array2 = Convert.FromBase64String(text);
-						string text2;
+						byte[] blockData = Convert.FromBase64String(entry);
+						string hash;
 						byte[] bytes;
-						int num2 = 0;
+						int offset = 0;
 						Hashtable data;
 						// A new block that fails to decode is dropped without an error.
-						if ((data = GameVars.LoadFromBuffer(array2, ref num2, out text2, out bytes)) != null)
+						if ((data = GameVars.LoadFromBuffer(blockData, ref offset, out hash, out bytes)) != null)
 						{
 							GameVars.VarBlock item = new GameVars.VarBlock
 							{
 								data = data,
-								hash = text2,
+								hash = hash,
 								bytes = bytes
 							};
-							list.Add(item);
+							blocks.Add(item);
 						}
 					}
 				}
 			}
 			// Memory is replaced before the file is written, so a write error leaves the new
 			// blocks in memory but returns false.
-			GameVars.msData = list;
+			GameVars.msData = blocks;
 			using (FileStream fileStream = new FileStream(GameVars.msFilePath, FileMode.Create))
 			{
 				for (int j = 0; j < GameVars.msData.Count; j++)
 				{
-					byte[] bytes2 = GameVars.msData[j].bytes;
-					fileStream.Write(bytes2, 0, bytes2.Length);
+					byte[] blockBytes = GameVars.msData[j].bytes;
+					fileStream.Write(blockBytes, 0, blockBytes.Length);
 				}
 				fileStream.Close();
 			}
@@ -247,12 +245,12 @@ public class GameVars
 	/// </summary>
 	public static string GetString(string key, string defaultValue = null)
 	{
-		string text = GameVars.GetObject(key) as string;
-		if (text == null)
+		string value = GameVars.GetObject(key) as string;
+		if (value == null)
 		{
 			return defaultValue;
 		}
-		return text;
+		return value;
 	}
 
 	private struct VarBlock
