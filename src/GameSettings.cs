@@ -42,7 +42,7 @@ public class GameSettings
 		set
 		{
 			GameSettings.Instance.mIceMuted = value;
-			PlayerPrefs.SetInt("IceMuted", (!value) ? 0 : 1);
+			PlayerPrefs.SetInt("IceMuted", value ? 1 : 0);
 		}
 	}
 
@@ -53,7 +53,7 @@ public class GameSettings
 	{
 		get
 		{
-			return (!GameSettings.Muted) ? 1f : 0f;
+			return GameSettings.Muted ? 0f : 1f;
 		}
 	}
 }

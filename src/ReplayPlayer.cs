@@ -90,7 +90,7 @@ public class ReplayPlayer : MonoBehaviour
                     if (!mTrackedObjects.ContainsKey(add.id) && mPrefabs.ContainsKey(add.type))
                     {
                         var prefab = mPrefabs[add.type];
-                        var go = (GameObject)Instantiate(prefab, add.position, add.rotation);
+                        var go = Instantiate(prefab, add.position, add.rotation);
                         go.transform.localScale = add.scale;
                         mTrackedObjects[add.id] = go;
                     }

@@ -166,14 +166,14 @@ public class RewardConstants : MonoBehaviour
     /// </summary>
     public static double GetPlayerPrefsSeconds(string key, double defaultVal)
     {
-        string ticksString = PlayerPrefs.GetString(key, null);
-        long ticksPerSecond = (long)defaultVal;
+        string secondsString = PlayerPrefs.GetString(key, null);
+        long seconds = (long)defaultVal;
 
         // A missing or unparsable entry returns defaultVal.
-        if (ticksString == null || !long.TryParse(ticksString, out ticksPerSecond))
+        if (secondsString == null || !long.TryParse(secondsString, out seconds))
             return defaultVal;
 
-        return ticksPerSecond;
+        return seconds;
     }
 
     public static void SetPlayerPrefsSeconds(string key, double val)
